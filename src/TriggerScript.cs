@@ -33,7 +33,7 @@ public class TriggerScript : MonoBehaviour
         }
         if(_Other.gameObject.name== "LevelCompleteCollider")
         {
-            StaticVariables.IsLevelCompleted = true;
+            _PlayerControllerScript.StartCoroutine(_PlayerControllerScript.LevelCompleteCoroutine(_Other));
         }
     }
 }
