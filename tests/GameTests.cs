@@ -143,6 +143,15 @@ public class GameTests
     }
 
     [Fact]
+    public void LandingCheck_AFootSetDownOnWhatIsNoPlatformFails()
+    {
+        Round();
+        PlatForms.GetChild(0).GetChild(0).name = "Rock";
+        Program.Press(0.3f);
+        Assert.True(StaticVariables.IslevelFailed);
+    }
+
+    [Fact]
     public void LevelFailed_SwitchesToTheRagdollAndRestarts()
     {
         Round();
@@ -270,8 +279,8 @@ public class GameTests
         // Width 7 splits each lane in two; width 6 does not.
         Assert.Equal(new[] { 7f, 6f }, new[] { pieces[6].localScale.x, pieces[7].localScale.x });
         Assert.Equal(new[] { 4, 2 }, new[] { pieces[6].GetChildCount(), pieces[7].GetChildCount() });
-        Assert.All(Enumerable.Range(0, 4).Select(pieces[6].GetChild).Select(t => t.GetChild(0)), surface =>
-            Assert.Equal(surface.name == "Enemy" ? "Red Tile" : "White Tile", surface.GetComponent<MeshRenderer>().material.name));
+        Assert.All(Enumerable.Range(0, 4).Select(pieces[6].GetChild).Select(t => t.GetChild(0)), surface => Assert.Equal(surface.name == "Enemy" ? "Red Tile, 0" : "White Tile, 1",
+            surface.GetComponent<MeshRenderer>().material.name + ", " + surface.GetChildCount()));
         Assert.InRange(pieces[8].position.x - (pieces[7].position.x + pieces[7].localScale.x), 2, 3);
     }
 
