@@ -74,7 +74,6 @@ public static class Scenes
         pc._NextLevelText = Make("NextLevelText", canvas, Vector3.zero).AddComponent<Text>();
         pc._LevelText = Make("LevelText", canvas, Vector3.zero);
         pc._LevelText.AddComponent<Text>();
-        pc._LevelTextBG = Make("LevelTextBG", canvas, Vector3.zero);
         Make("ScoreText", canvas, Vector3.zero).AddComponent<Text>().gameObject.AddComponent<ScoreText>();
         pc._AnimatedScorePrefab = Prefab("AnimatedScore");
         pc._AnimatedScorePrefab.AddComponent<Text>();

@@ -43,6 +43,8 @@ namespace UnityEngine
 
         public static void Step()
         {
+            // Routines started during this frame wait from the next one.
+            List<Routine> waiting = routines.ToList();
             List<MonoBehaviour> fresh = Live().Where(b => !b.started).ToList();
             fresh.ForEach(b => b.started = true);
             fresh.ForEach(b => Send(b, "Awake"));
@@ -50,7 +52,7 @@ namespace UnityEngine
             Send("FixedUpdate");
             Triggers();
             Send("Update");
-            foreach (Routine routine in routines.ToList())
+            foreach (Routine routine in waiting)
             {
                 if (!routine.owner.gameObject.activeInHierarchy)
                 {
