@@ -179,7 +179,7 @@ public static class Scenes
         return foot;
     }
 
-    /// <summary>A piece whose child 0, named "PlatForm", is the surface: one unit under the root, one below the top.</summary>
+    /// <summary>A piece with its pivot at its start; child 0, named "PlatForm", is its surface box, its top at the root's y.</summary>
     static GameObject Platform(string name, Transform parent, Vector3 position, float length, float laneZ, float depth)
     {
         GameObject piece = parent == null ? Prefab(name) : Make(name, parent, position);
