@@ -136,8 +136,6 @@ public static class Scenes
         g._NoOfTileModules = 2;
         g._WidthMainMinRange = 5;
         g._WidthMainMaxRange = 10;
-        g._WidthTileMinRange = 0.3f;
-        g._WidthTileMaxRange = 0.7f;
         g._LevelCompletePrefab = Platform("LevelComplete", null, Vector3.zero, 10, 1.5f, 3);
         g._LevelCompletePrefab.AddComponent<Animator>().enabled = false;
         Trigger("LevelCompleteCollider", g._LevelCompletePrefab.transform, new Vector3(0.55f, 2, 1.5f), new Vector3(0.9f, 8, 3));

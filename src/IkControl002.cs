@@ -14,6 +14,10 @@ public class IkControl002: MonoBehaviour {
     public Quaternion _RFRot;
     public Quaternion _LFRot;
     private Animator _Anim;
+    private float _RHWeight;
+    private float _LHWeight;
+    private float _RFWeight;
+    private float _LFWeight;
 
     private void Start()
     {
@@ -32,28 +36,29 @@ public class IkControl002: MonoBehaviour {
     }
 
     /// <summary>
-    /// This runs only when an IK pass is enabled on the Animator layer. Weight 1 pulls all four
-    /// goals to the stored points every frame, whether or not the last cast hit.
+    /// This runs only when an IK pass is enabled on the Animator layer. A goal has weight 0 until its
+    /// cast first hits; then weight 1 pulls it to the stored point every frame, whether or not the
+    /// last cast hit.
     /// </summary>
     private void OnAnimatorIK()
     {
         _Anim.SetIKPosition(AvatarIKGoal.RightHand, _RHPos);
-        _Anim.SetIKPositionWeight(AvatarIKGoal.RightHand, 1.0f);
+        _Anim.SetIKPositionWeight(AvatarIKGoal.RightHand, _RHWeight);
         _Anim.SetIKRotation(AvatarIKGoal.RightHand,_RHRot);
-        _Anim.SetIKRotationWeight(AvatarIKGoal.RightHand, 1.0f);
+        _Anim.SetIKRotationWeight(AvatarIKGoal.RightHand, _RHWeight);
 
 
         _Anim.SetIKPosition(AvatarIKGoal.LeftHand, _LHPos);
-        _Anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, 1.0f);
+        _Anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, _LHWeight);
         _Anim.SetIKRotation(AvatarIKGoal.LeftHand, _LHRot);
-        _Anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, 1.0f);
+        _Anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, _LHWeight);
 
 
         _Anim.SetIKPosition(AvatarIKGoal.RightFoot, _RFPos);
-        _Anim.SetIKPositionWeight(AvatarIKGoal.RightFoot, 1.0f);
+        _Anim.SetIKPositionWeight(AvatarIKGoal.RightFoot, _RFWeight);
 
         _Anim.SetIKPosition(AvatarIKGoal.LeftFoot, _LFPos);
-        _Anim.SetIKPositionWeight(AvatarIKGoal.LeftFoot, 1.0f);
+        _Anim.SetIKPositionWeight(AvatarIKGoal.LeftFoot, _LFWeight);
     }
 
     /// <summary>
@@ -66,6 +71,7 @@ public class IkControl002: MonoBehaviour {
             -Vector3.up + new Vector3(-0.35f, 0f, 0f), out _LHHit, 3))
         {
             _LHPos = _LHHit.point;
+            _LHWeight = 1.0f;
             _LHRot = Quaternion.FromToRotation(Vector3.forward, _LHHit.normal);
         }
         if (Physics.Raycast(transform.position + new Vector3(0, 2, 0.3f),
@@ -73,6 +79,7 @@ public class IkControl002: MonoBehaviour {
         {
 
             _RHPos = _RHHit.point;
+            _RHWeight = 1.0f;
             _RHRot = Quaternion.FromToRotation(Vector3.forward, _RHHit.normal);
              
         }
@@ -81,6 +88,7 @@ public class IkControl002: MonoBehaviour {
             Vector3.forward, out _RFHit, 3))
         {
             _RFPos = _RFHit.point;
+            _RFWeight = 1.0f;
             _RFRot = Quaternion.FromToRotation(Vector3.forward, _RFHit.normal);
         }
 
@@ -88,6 +96,7 @@ public class IkControl002: MonoBehaviour {
             Vector3.forward, out _LFHit, 3))
         {
             _LFPos = _LFHit.point;
+            _LFWeight = 1.0f;
             _LFRot = Quaternion.FromToRotation(Vector3.forward, _LFHit.normal);
         }
     }

@@ -294,8 +294,9 @@ public class InstantiatePlatForm : MonoBehaviour
         if (value > 1)
         {
             // One split point is shared by both segments of a lane, and the left and right lanes
-            // each draw their own.
-            float randomWidth = CalculateRandom(_WidthTileMinRange, _WidthTileMaxRange);
+            // each draw their own. It is drawn in world units and kept as a fraction of the
+            // platform, since the segments' local x is.
+            float randomWidth = CalculateRandom(_WidthTileMinRange, _WidthTileMaxRange) / width;
             GameObject _LeftPlatformTile = null;
             for (int i = 0; i < 2; i++)
             {
@@ -329,7 +330,7 @@ public class InstantiatePlatForm : MonoBehaviour
             }
             
             
-            randomWidth = CalculateRandom(_WidthTileMinRange, _WidthTileMaxRange);
+            randomWidth = CalculateRandom(_WidthTileMinRange, _WidthTileMaxRange) / width;
             GameObject _RightPlatformTile = null;
             
             for (int i = 0; i < 2; i++)

@@ -97,7 +97,11 @@ public class RaycastFoot : MonoBehaviour
             if (hit3.collider.name.Contains("PlatForm"))
             {
                 Debug.DrawRay(_LF_R.transform.position, Vector3.down * Ray_Length, Color.red);
-                _LF_R_R = true;
+
+                if (_PlayerControllerScript._IsReached)
+                {
+                    _LF_R_R = true;
+                }
             }
         }
         else

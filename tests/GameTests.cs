@@ -279,6 +279,12 @@ public class GameTests
         // Width 7 splits each lane in two; width 6 does not.
         Assert.Equal(new[] { 7f, 6f }, new[] { pieces[6].localScale.x, pieces[7].localScale.x });
         Assert.Equal(new[] { 4, 2 }, new[] { pieces[6].GetChildCount(), pieces[7].GetChildCount() });
+        // Each lane splits 6 to 7 units in, and its second segment fills the rest of the platform.
+        Assert.All(new[] { 0, 2 }, i =>
+        {
+            Assert.InRange(pieces[6].GetChild(i).localScale.x * 7, 6, 7);
+            Assert.Equal(1, pieces[6].GetChild(i).localScale.x + pieces[6].GetChild(i + 1).localScale.x, 3);
+        });
         Assert.All(Enumerable.Range(0, 4).Select(pieces[6].GetChild).Select(t => t.GetChild(0)), surface => Assert.Equal(surface.name == "Enemy" ? "Red Tile, 0" : "White Tile, 1",
             surface.GetComponent<MeshRenderer>().material.name + ", " + surface.GetChildCount()));
         Assert.InRange(pieces[8].position.x - (pieces[7].position.x + pieces[7].localScale.x), 2, 3);
@@ -336,7 +342,9 @@ public class GameTests
         Assert.Equal(0, ik._LHPos.y, 3);
         Assert.Equal(new[] { ik._RHPos, ik._LHPos, ik._RFPos, ik._LFPos },
             new[] { AvatarIKGoal.RightHand, AvatarIKGoal.LeftHand, AvatarIKGoal.RightFoot, AvatarIKGoal.LeftFoot }.Select(animator.GetIKPosition));
-        Assert.All(new[] { AvatarIKGoal.RightHand, AvatarIKGoal.LeftHand, AvatarIKGoal.RightFoot, AvatarIKGoal.LeftFoot }, goal => Assert.Equal(1, animator.GetIKPositionWeight(goal)));
+        // The forward foot casts have hit nothing yet, so those goals are not pulled to the origin.
+        Assert.Equal(new[] { 1f, 1f, 0f, 0f },
+            new[] { AvatarIKGoal.RightHand, AvatarIKGoal.LeftHand, AvatarIKGoal.RightFoot, AvatarIKGoal.LeftFoot }.Select(animator.GetIKPositionWeight));
         Assert.Equal(1, animator.GetIKRotationWeight(AvatarIKGoal.LeftHand));
 
         // Both hand casts now end over the gap after the start platform.
