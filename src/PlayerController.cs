@@ -171,14 +171,12 @@ public class PlayerController : MonoBehaviour
         {
             if (IsRight)
             {
-                float _newY;
-                _newY = Mathf.Lerp(_RightFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
+                float _newY = Mathf.Lerp(_RightFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
                 _RightFoot.localPosition = new Vector3(_RightFoot.localPosition.x - (Time.deltaTime * _Speed), _newY, _RightFoot.localPosition.z);
             }
             else
             {
-                float _newY;
-                _newY = Mathf.Lerp(_LeftFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
+                float _newY = Mathf.Lerp(_LeftFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
                 _LeftFoot.localPosition = new Vector3(_LeftFoot.localPosition.x - (Time.deltaTime * _Speed), _newY, _LeftFoot.localPosition.z);
             }
         }
@@ -188,14 +186,12 @@ public class PlayerController : MonoBehaviour
         {
             if (IsRight)
             {
-                float _newY;
-                _newY = Mathf.Lerp(_RightFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
+                float _newY = Mathf.Lerp(_RightFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
                 _RightFoot.localPosition = new Vector3(_RightFoot.localPosition.x, _newY, _RightFoot.localPosition.z);
             }
             else
             {
-                float _newY;
-                _newY = Mathf.Lerp(_LeftFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
+                float _newY = Mathf.Lerp(_LeftFoot.localPosition.y, Y_Movememt, Time.deltaTime * _Speed);
                 _LeftFoot.localPosition = new Vector3(_LeftFoot.localPosition.x, _newY, _LeftFoot.localPosition.z);
             }
         }
@@ -314,9 +310,9 @@ public class PlayerController : MonoBehaviour
 
         Debug.Log("imapct failure");
         PlayDeathSound();
-        foreach (GameObject _Partcicle in _ActiveParticles)
+        foreach (GameObject _Particle in _ActiveParticles)
         {
-            Destroy(_Partcicle);
+            Destroy(_Particle);
         }
         _ActiveParticles.Clear();
         // Set after the analytics and sound calls; RaycastFoot.Fail checks this flag before
@@ -368,8 +364,8 @@ public class PlayerController : MonoBehaviour
         {
             Destroy(_BackGroundParent.GetChild(0).gameObject);
         }
-        Vector3 _Pos = new Vector3(_BackGroundParent.GetChild(_BackGroundParent.GetChildCount() - 1).transform.position.x + 100, _BackGroundParent.GetChild(0).transform.position.y, _BackGroundParent.GetChild(0).transform.position.z);
-        Instantiate(_BackGroundPrefab, _Pos, _BackGroundParent.GetChild(0).transform.rotation, _BackGroundParent);
+        Vector3 _newPosition = new Vector3(_BackGroundParent.GetChild(_BackGroundParent.GetChildCount() - 1).transform.position.x + 100, _BackGroundParent.GetChild(0).transform.position.y, _BackGroundParent.GetChild(0).transform.position.z);
+        Instantiate(_BackGroundPrefab, _newPosition, _BackGroundParent.GetChild(0).transform.rotation, _BackGroundParent);
         BackGroundCounter++;
     }
 
