@@ -223,7 +223,7 @@ public class InstantiatePlatForm : MonoBehaviour
             _PlatFormParent.GetChild(0).transform.position.y,
             _PlatFormParent.GetChild(0).transform.position.z);
 
-        GameObject _NewPlatform = Instantiate(_LevelCompletePrefab, _newPosition, Quaternion.identity, _PlatFormParent);
+        Instantiate(_LevelCompletePrefab, _newPosition, Quaternion.identity, _PlatFormParent);
     }
 
     public void InstantitateEnemyPlatForm()
@@ -289,7 +289,7 @@ public class InstantiatePlatForm : MonoBehaviour
         // width is a float here, so 13/6 is about 2.17. Above 1 (width over 6), each lane is split
         // into two segments with separate random types. Otherwise each lane gets one tile.
         float value = width / 6;
-        int IsType = 0;
+        int tileType = 0;
         
         if (value > 1)
         {
@@ -300,7 +300,7 @@ public class InstantiatePlatForm : MonoBehaviour
             GameObject _LeftPlatformTile = null;
             for (int i = 0; i < 2; i++)
             {
-                IsType = CalculateIntegerRandom(0, 2);
+                tileType = CalculateIntegerRandom(0, 2);
                
                 if (i == 0)
                 {
@@ -316,10 +316,10 @@ public class InstantiatePlatForm : MonoBehaviour
                         _LeftPlatformTile.transform.localScale.z);
                 }
                 // _Materials needs at least two entries, since the index is 0 or 1.
-                _LeftPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[IsType];
+                _LeftPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[tileType];
 
                 // Type 0 tiles get no effect and are marked only by the name "Enemy" on child 0.
-                if (IsType == 0)
+                if (tileType == 0)
                 {
                     _LeftPlatformTile.transform.GetChild(0).gameObject.name = "Enemy";
                 }
@@ -335,7 +335,7 @@ public class InstantiatePlatForm : MonoBehaviour
             
             for (int i = 0; i < 2; i++)
             {
-                IsType = CalculateIntegerRandom(0, 2);
+                tileType = CalculateIntegerRandom(0, 2);
                 if (i == 0)
                 {
                     _RightPlatformTile = Instantiate(_RightTilePrefab, _NewPlatform.transform);
@@ -349,9 +349,9 @@ public class InstantiatePlatForm : MonoBehaviour
                     _RightPlatformTile.transform.localScale = new Vector3(1 - randomWidth
                     , _RightPlatformTile.transform.localScale.y, _RightPlatformTile.transform.localScale.z);
                 }
-                _RightPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[IsType];
+                _RightPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[tileType];
 
-                if (IsType == 0)
+                if (tileType == 0)
                 {
                     _RightPlatformTile.transform.GetChild(0).gameObject.name = "Enemy";
                 }
@@ -364,10 +364,10 @@ public class InstantiatePlatForm : MonoBehaviour
         else
         {
 
-            IsType = CalculateIntegerRandom(0,2);
+            tileType = CalculateIntegerRandom(0,2);
             GameObject _LeftPlatformTile = Instantiate(_LeftTilePrefab,_NewPlatform.transform);
-            _LeftPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[IsType];
-            if (IsType == 0)
+            _LeftPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[tileType];
+            if (tileType == 0)
             {
                 _LeftPlatformTile.transform.GetChild(0).gameObject.name = "Enemy";
             }
@@ -377,10 +377,10 @@ public class InstantiatePlatForm : MonoBehaviour
             }
           
 
-            IsType = CalculateIntegerRandom(0, 2);
+            tileType = CalculateIntegerRandom(0, 2);
             GameObject _RightPlatformTile =Instantiate(_RightTilePrefab,_NewPlatform.transform); 
-            _RightPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[IsType];
-            if (IsType == 0)
+            _RightPlatformTile.transform.GetChild(0).transform.GetComponent<MeshRenderer>().material = _Materials[tileType];
+            if (tileType == 0)
             {
                 _RightPlatformTile.transform.GetChild(0).gameObject.name = "Enemy";
             }
