@@ -35,12 +35,12 @@ public class RaycastFoot : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        RaycastHit hit;
+        RaycastHit rightFrontHit;
         // A hit on an object whose name lacks "PlatForm" leaves the flag as it was. Only a miss
         // within Ray_Length clears it.
-        if (Physics.Raycast(_RF_F.transform.position, Vector3.down, out hit, Ray_Length))
+        if (Physics.Raycast(_RF_F.transform.position, Vector3.down, out rightFrontHit, Ray_Length))
         {
-            if (hit.collider.name.Contains("PlatForm"))
+            if (rightFrontHit.collider.name.Contains("PlatForm"))
             {
                 Debug.DrawRay(_RF_F.transform.position, Vector3.down * Ray_Length, Color.red);
                 
@@ -56,10 +56,10 @@ public class RaycastFoot : MonoBehaviour
             _RF_F_R = false;
         }
 
-        RaycastHit hit1;
-        if (Physics.Raycast(_RF_R.transform.position, Vector3.down, out hit1, Ray_Length))
+        RaycastHit rightRearHit;
+        if (Physics.Raycast(_RF_R.transform.position, Vector3.down, out rightRearHit, Ray_Length))
         {
-            if (hit1.collider.name.Contains("PlatForm"))
+            if (rightRearHit.collider.name.Contains("PlatForm"))
             {
                 Debug.DrawRay(_RF_R.transform.position, Vector3.down * Ray_Length, Color.red);
 
@@ -74,10 +74,10 @@ public class RaycastFoot : MonoBehaviour
             _RF_R_R = false;
         }
 
-        RaycastHit hit2;
-        if (Physics.Raycast(LF_F.transform.position, Vector3.down, out hit2, Ray_Length))
+        RaycastHit leftFrontHit;
+        if (Physics.Raycast(LF_F.transform.position, Vector3.down, out leftFrontHit, Ray_Length))
         {
-            if (hit2.collider.name.Contains("PlatForm"))
+            if (leftFrontHit.collider.name.Contains("PlatForm"))
             {
                 Debug.DrawRay(LF_F.transform.position, Vector3.down * Ray_Length, Color.red);
 
@@ -91,10 +91,10 @@ public class RaycastFoot : MonoBehaviour
         {
             _LF_F_R = false;
         }
-        RaycastHit hit3;
-        if (Physics.Raycast(_LF_R.transform.position, Vector3.down, out hit3, Ray_Length))
+        RaycastHit leftRearHit;
+        if (Physics.Raycast(_LF_R.transform.position, Vector3.down, out leftRearHit, Ray_Length))
         {
-            if (hit3.collider.name.Contains("PlatForm"))
+            if (leftRearHit.collider.name.Contains("PlatForm"))
             {
                 Debug.DrawRay(_LF_R.transform.position, Vector3.down * Ray_Length, Color.red);
 
